@@ -1,0 +1,37 @@
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>Runs the example's scenes. Before each test the scripts' static "already created" flags
+/// are reset, as the engine's reload on entering Play does.</summary>
+public abstract class Play {
+    static Play() {
+        Scenes.Register();
+    }
+
+    protected Play() {
+        foreach (var type in typeof(MainLoop).Assembly.GetTypes()) {
+            type.GetField("this_object_created", BindingFlags.Static | BindingFlags.NonPublic)?.SetValue(null, false);
+        }
+    }
+
+    protected static string Screen => Player.Screen();
+
+    protected static void Click(string name) {
+        Assert.True(Player.Click(name), "nothing to click named " + name);
+    }
+
+    protected static void Key(KeyCode key) {
+        Player.Frames(1, key);
+    }
+
+    protected static void Wait(float seconds) {
+        Player.Frames((int)System.Math.Round(seconds / Time.deltaTime));
+    }
+
+    protected static T Find<T>(string name) where T : Component {
+        return GameObject.Find(name).GetComponent<T>();
+    }
+}
