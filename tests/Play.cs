@@ -17,6 +17,15 @@ public abstract class Play {
         }
     }
 
+    /// <summary>Starts the map and leaves the opening scene by its "end" choice.</summary>
+    protected static void ToMap() {
+        Player.Play("Map Cycle");
+        Wait(0.3f);
+        Key(KeyCode.Space);
+        Click("Button: Not now");
+        Wait(0.2f);
+    }
+
     protected static string Screen => Player.Screen();
 
     protected static void Click(string name) {
