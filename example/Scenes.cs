@@ -12,6 +12,7 @@ public static class Scenes {
         Player.Register(First, Title);
         Player.Register("Map Cycle", MapCycle);
         Player.Register("Conversation", Conversation);
+        Player.Register("Battle", Battle);
     }
 
     static GameObject Make(string name, GameObject parent = null, bool active = true) {
@@ -102,5 +103,55 @@ public static class Scenes {
         teller.story_text = MakeText("Story Text");
         teller.panel_conversation_choice_buttons = Make("Choices", null, false);
         teller.button_prototype = ChoiceButtonPrototype();
+    }
+
+    static void Battle() {
+        BattleSystem system = Add<BattleSystem>("Battle Manager");
+        system.t_round_counter = MakeText("Round Counter", null, "~Round 1~");
+        system.hero_object = Fighter("Hero",
+            new BattleMove("Fireball", "2 swords", 2), new BattleMove("Ward", "3 shields", 0, 3),
+            new BattleMove("Frost Bolt", "1 sword, 1 shield", 1, 1), new BattleMove("Lightning", "3 swords", 3),
+            new BattleMove("Mirror", "2 shields", 0, 2), new BattleMove("", ""));
+        system.foe_object = Fighter("Foe",
+            new BattleMove("Bite", "2 swords", 2), new BattleMove("Claw", "1 sword", 1),
+            new BattleMove("Hide", "2 shields", 0, 2), new BattleMove("Roar", "1 sword, 1 shield", 1, 1),
+            new BattleMove("", ""), new BattleMove("", ""));
+        system.foe_object.AddComponent<BattleAI>();
+        system.b_end_player_turn = MakeButton("End Turn", null, system.EndPlayerTurn).gameObject;
+        system.panel_results = Make("Results");
+        MakeText("Results Text", system.panel_results);
+        // Blank placeholder clips: nothing plays them.
+        GameObject sound = Make("Sound Effects");
+        SoundEffectsHolder holder = sound.AddComponent<SoundEffectsHolder>();
+        sound.AddComponent<AudioSource>();
+        foreach (var clip in typeof(SoundEffectsHolder).GetFields().Where(field => field.FieldType == typeof(AudioClip))) {
+            clip.SetValue(holder, new AudioClip { name = clip.Name });
+        }
+    }
+
+    static GameObject Fighter(string name, params BattleMove[] moves) {
+        GameObject fighter = Make(name);
+        BattleCharacter character = fighter.AddComponent<BattleCharacter>();
+        character.move_list = moves.ToList();
+        character.character_name = MakeText(name + " Name", fighter);
+        character.portrait = new Sprite { name = name.ToLower() };
+        character.portrait_holder = Add<Image>(name + " Portrait", fighter);
+        character.panel_dice_header = MakeText(name + " Dice Header", fighter).gameObject;
+        character.panel_dice = Make(name + " Dice", fighter);
+        character.panel_moves = Make(name + " Moves", fighter);
+        character.sword_shield_counter = MakeText(name + " Swords And Shields", fighter);
+        GameObject prototypes = Make(name + " Prototypes", fighter, false);
+        character.toggle_prototype = Add<Toggle>("Die", prototypes);
+        MakeText("Face", character.toggle_prototype.gameObject);
+        // A move: its first child the label, its second the tooltip (shown on hover), its marker
+        // an Image of it.
+        character.move_toggle_prototype = Add<Button>("Move", prototypes);
+        GameObject move = character.move_toggle_prototype.gameObject;
+        MakeText("Label", move);
+        MakeText("Tooltip", move).gameObject.SetActive(false);
+        MoveToggle marker = move.AddComponent<MoveToggle>();
+        marker.marked_image = Add<Image>("Spent", move);
+        marker.marked_image.sprite = new Sprite { name = "marker" };
+        return fighter;
     }
 }
