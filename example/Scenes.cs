@@ -13,6 +13,7 @@ public static class Scenes {
         Player.Register("Map Cycle", MapCycle);
         Player.Register("Conversation", Conversation);
         Player.Register("Battle", Battle);
+        Player.Register("XML Test", XmlTest);
     }
 
     static GameObject Make(string name, GameObject parent = null, bool active = true) {
@@ -153,5 +154,12 @@ public static class Scenes {
         marker.marked_image = Add<Image>("Spent", move);
         marker.marked_image.sprite = new Sprite { name = "marker" };
         return fighter;
+    }
+
+    static void XmlTest() {
+        TextLoadingTest loading = Add<TextLoadingTest>("Text Loading Test");
+        loading.x = MakeText("Demo Resource");
+        loading.y = MakeText("Books");
+        Add<TextFileLoader>("Text File Loader").output_text = MakeText("Demo File");
     }
 }

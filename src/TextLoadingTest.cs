@@ -6,7 +6,7 @@ using System.Xml;
 
 public class TextLoadingTest : MonoBehaviour {
 
-    public string text_file = "demo.txt";
+    public string text_file = "demo";
 
     private string text_contents;
 
@@ -16,8 +16,6 @@ public class TextLoadingTest : MonoBehaviour {
 
 	// Use this for initialization
 	void Start() {
-        // Resources.Load takes the path without its extension, so with "demo.txt" the asset "demo"
-        // is not found and t is null.
         TextAsset t = (TextAsset) Resources.Load(text_file) as TextAsset;
 		text_contents = t.text;
 

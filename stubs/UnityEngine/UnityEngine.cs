@@ -273,7 +273,7 @@ public static class Resources {
     /// null.</summary>
     public static Object Load(string path) {
         string full = Path.Combine(Application.dataPath, "Resources", path);
-        string file = Directory.GetFiles(Path.GetDirectoryName(full), Path.GetFileName(full) + ".*").FirstOrDefault();
+        string file = Directory.GetFiles(Path.GetDirectoryName(full)).FirstOrDefault(f => Path.ChangeExtension(f, null) == full);
         return file == null ? null : new TextAsset { name = path, text = File.ReadAllText(file) };
     }
 }
