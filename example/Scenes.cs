@@ -14,6 +14,7 @@ public static class Scenes {
         Player.Register("Conversation", Conversation);
         Player.Register("Battle", Battle);
         Player.Register("XML Test", XmlTest);
+        Player.Register("Story Scene", StoryList);
     }
 
     static GameObject Make(string name, GameObject parent = null, bool active = true) {
@@ -161,5 +162,35 @@ public static class Scenes {
         loading.x = MakeText("Demo Resource");
         loading.y = MakeText("Books");
         Add<TextFileLoader>("Text File Loader").output_text = MakeText("Demo File");
+    }
+
+    static StoryLine Line(string function, string who, string what = "") {
+        return new StoryLine { function = function, who = who, what = what };
+    }
+
+    static void StoryList() {
+        MakeWizard();
+        StoryScene story = Add<StoryScene>("Story Scene");
+        // A choice's who holds the button texts and its what the labels they jump to.
+        story.scene = new List<StoryLine> {
+            Line("", "Mentor", "Shall we practise?"),
+            Line("choice", "Practise,Rest", "practise,rest"),
+            Line("label", "practise"),
+            Line("raise_skill", "", "1"),
+            Line("", "Mentor", "Well done."),
+            Line("jump", "done"),
+            Line("label", "rest"),
+            Line("", "Mentor", "Rest, then."),
+            Line("label", "done"),
+            Line("", "Mentor", "Off to the map with you."),
+        };
+        story.portrait_info = Portraits("Mentor");
+        story.panel_map = Make("Map Panel");
+        story.panel_story = Make("Story Panel");
+        story.story_speaker_image = Add<Image>("Speaker Portrait", story.panel_story);
+        story.story_speaker = MakeText("Speaker", story.panel_story);
+        story.story_text = MakeText("Story Text", story.panel_story);
+        story.panel_conversation_choice_buttons = Make("Choices", story.panel_story, false);
+        story.button_prototype = ChoiceButtonPrototype();
     }
 }
