@@ -22,7 +22,7 @@ public class Object {
     /// the copy's counterpart of the original.</summary>
     public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) {
         var copies = new Dictionary<Object, Object>();
-        GameObject copy = ((original as Component)?.gameObject ?? (GameObject)original).Copy(copies);
+        GameObject copy = original.Owner().Copy(copies);
         foreach (Component c in copies.Values.OfType<Component>()) {
             for (var type = c.GetType(); type != typeof(Component); type = type.BaseType) {
                 foreach (var field in type.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public
@@ -45,14 +45,19 @@ public class Object {
     /// <summary>Marks the object with its children; they leave their parent at the end of the
     /// frame.</summary>
     public static void Destroy(Object obj) {
-        ((GameObject)obj).destroyed = true;
-        foreach (Transform child in ((GameObject)obj).transform) {
+        obj.destroyed = true;
+        foreach (Transform child in obj.Owner().transform) {
             Destroy(child.gameObject);
         }
     }
 
     public static void DontDestroyOnLoad(Object target) {
-        ((target as Component)?.gameObject ?? (GameObject)target).kept = true;
+        target.Owner().kept = true;
+    }
+
+    /// <summary>The GameObject itself, or the one a Component is on.</summary>
+    internal GameObject Owner() {
+        return this as GameObject ?? ((Component)this).gameObject;
     }
 }
 
@@ -280,10 +285,6 @@ public static class Resources {
 
 public class TextAsset : Object {
     public string text { get; internal set; }
-
-    public override string ToString() {
-        return name;
-    }
 }
 
 /// <summary>Reads a local file, at once, so it is done when made.</summary>
