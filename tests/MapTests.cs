@@ -26,6 +26,11 @@ public class MapTests : Play {
         Wait(0.1f);
         Assert.Contains("Timer: Year 1, Month 3\nWizard Stats: Magic Skill: 1\nWealth: 1\n", Screen);
         Assert.Contains("End Of Turn Text", Screen);
+        Key(KeyCode.Space);
+        Wait(0.1f);
+        Find<MainLoop>("Main Loop").month = 12;
+        Click("Work");
+        Assert.Contains("Timer: Year 2, Month 1\n", Screen);
     }
 
     [Fact]
