@@ -21,7 +21,7 @@ while ((line = Console.ReadLine()) != null) {
             Player.Frames(1, key);
             break;
         case "wait" when float.TryParse(argument, out float seconds):
-            Player.Frames((int)Math.Round(seconds / Time.deltaTime));
+            Player.Wait(seconds);
             break;
         default:
             Console.WriteLine("unknown command: " + line);

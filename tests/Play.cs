@@ -37,7 +37,7 @@ public abstract class Play {
     }
 
     protected static void Wait(float seconds) {
-        Player.Frames((int)System.Math.Round(seconds / Time.deltaTime));
+        Player.Wait(seconds);
     }
 
     protected static T Find<T>(string name) where T : Component {

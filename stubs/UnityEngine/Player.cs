@@ -45,6 +45,11 @@ public static class Player {
         }
     }
 
+    /// <summary>Runs frames for that long, one at least.</summary>
+    public static void Wait(float seconds) {
+        Frames((int)Math.Round(seconds / Time.deltaTime));
+    }
+
     /// <summary>Clicks the active object of that name, if it has a Button or a Toggle.</summary>
     public static bool Click(string name) {
         Selectable selectable = GameObject.Find(name)?.GetComponent<Selectable>();
