@@ -171,15 +171,18 @@ public class Transform : Component, IEnumerable {
 
     public Transform parent { get; private set; }
 
+    /// <summary>The list this transform stands in: its parent's children, or the scene's roots.</summary>
+    List<Transform> siblings => parent == null ? Player.roots : parent.children;
+
     internal void Detach() {
-        (parent == null ? Player.roots : parent.children).Remove(this);
+        siblings.Remove(this);
     }
 
     /// <summary>Positions stay as they are: nothing here lays out the screen.</summary>
     public void SetParent(Transform parent, bool worldPositionStays) {
         Detach();
         this.parent = parent;
-        (parent == null ? Player.roots : parent.children).Add(this);
+        siblings.Add(this);
     }
 
     public Transform GetChild(int index) {
