@@ -66,21 +66,23 @@ public class StoryBook : MonoBehaviour {
 
         // Blocks by spinning until the file is read, so the chapters exist before any other Start
         // asks for a scene.
-        WWW www = new WWW(Application.dataPath + "/scenes.txt");
+        WWW www = new WWW("file://" + Application.dataPath + "/scenes.txt");
         while (!www.isDone) {
             Debug.Log("Loading 1/2");
         }
         string s = www.text;
+        www.Dispose();
         XmlDocument xmldoc = new XmlDocument();
         xmldoc.XmlResolver = null;
         xmldoc.LoadXml(s);
         chapters["main"] = xmldoc;
 
-        www = new WWW(Application.dataPath + "/scenes_global.txt");
+        www = new WWW("file://" + Application.dataPath + "/scenes_global.txt");
         while (!www.isDone) {
             Debug.Log("Loading 2/2");
         }
         s = www.text;
+        www.Dispose();
         XmlDocument xmldoc2 = new XmlDocument();
         xmldoc2.XmlResolver = null;
         xmldoc2.LoadXml(s);

@@ -59,8 +59,7 @@ public class StoryTeller : MonoBehaviour {
 	void Start() {
 		portraits = new Dictionary<string, Sprite>();
 		foreach (PortraitInfo p in portrait_info) {
-			// Keys are lowercased, so XML speaker and background names must be lowercase when
-			// looked up.
+			// Keys are lowercased, and so is every name looked up in them.
 			portraits[p.name.ToLower()] = p.image;
 		}
 
@@ -120,11 +119,10 @@ public class StoryTeller : MonoBehaviour {
 			    waiting_for_choice = true;
 				break;
             case "background":
-                // Used as a key directly without lowercasing, so it must already be lowercase.
                 string new_background = book.current_page.Attributes.GetNamedItem("background").Value;
 
 				background.gameObject.SetActive(true);
-				background.sprite = backgrounds[new_background];
+				background.sprite = backgrounds[new_background.ToLower()];
 		
 				auto_advance = true;
                 break;
@@ -148,8 +146,7 @@ public class StoryTeller : MonoBehaviour {
                 if (new_speaker == null) {
                     new_portrait.transform.parent.gameObject.SetActive(false);
                 } else {
-				    // This key is not lowercased, unlike the speech lookup.
-				    new_portrait.sprite = portraits[new_speaker];
+				    new_portrait.sprite = portraits[new_speaker.ToLower()];
 				    new_portrait.transform.parent.gameObject.SetActive(true);
                 }
 		

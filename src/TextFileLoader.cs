@@ -16,7 +16,7 @@ public class TextFileLoader : MonoBehaviour {
 	IEnumerator Start () {
 	
         Debug.Log("Data path: " + Application.dataPath);
-        www = new WWW(Application.dataPath + "/demo.txt");
+        www = new WWW("file://" + Application.dataPath + "/demo.txt");
 
         Debug.Log(www.url);
 

@@ -290,7 +290,8 @@ public class TextAsset : Object {
     public string text { get; internal set; }
 }
 
-/// <summary>Reads a local file, at once, so it is done when made.</summary>
+/// <summary>Reads a file:// URL at once, so it is done when made; anything else fails, leaving the
+/// text empty. Holds nothing to dispose.</summary>
 public class WWW {
     public string url { get; }
     public string text { get; }
@@ -298,7 +299,10 @@ public class WWW {
 
     public WWW(string url) {
         this.url = url;
-        text = File.ReadAllText(url);
+        text = url.StartsWith("file://") ? File.ReadAllText(new System.Uri(url).LocalPath) : "";
+    }
+
+    public void Dispose() {
     }
 }
 
