@@ -87,7 +87,7 @@ public class BattleCharacter : MonoBehaviour {
         }
 
         foreach (GameObject child in to_delete) {
-            Destroy(child.gameObject);
+            Destroy(child);
         }
 
     }
@@ -102,7 +102,7 @@ public class BattleCharacter : MonoBehaviour {
         }
 
         foreach (GameObject child in to_delete) {
-            Destroy(child.gameObject);
+            Destroy(child);
         }
 
     }

@@ -270,7 +270,7 @@ public class StoryBook : MonoBehaviour {
 
         // With no eligible scene, Range(0, 0) gives 0 and indexing the empty list throws. The int
         // overload's upper bound is exclusive, so every index 0..Count-1 can come up.
-        XmlNode need_scene = eligible_scenes[(int)Random.Range(0, total_scenes)];
+        XmlNode need_scene = eligible_scenes[Random.Range(0, total_scenes)];
         Debug.Log("Picked: " + need_scene.Attributes.GetNamedItem("id").Value);
         GetScene(need_scene.Attributes.GetNamedItem("id").Value);
 	}

@@ -16,7 +16,7 @@ public class TextLoadingTest : MonoBehaviour {
 
 	// Use this for initialization
 	void Start() {
-        TextAsset t = (TextAsset) Resources.Load(text_file) as TextAsset;
+        TextAsset t = (TextAsset) Resources.Load(text_file);
 		text_contents = t.text;
 
         x.text = text_contents;

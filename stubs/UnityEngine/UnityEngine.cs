@@ -69,8 +69,6 @@ public class GameObject : Object {
 
     public Transform transform { get; }
 
-    public GameObject gameObject => this;
-
     public bool activeSelf => active;
 
     /// <summary>Active in the hierarchy: it and all its parents are active.</summary>
